@@ -23,6 +23,7 @@ public class ButtonScript : MonoBehaviour {
 	public GameObject coinErrorPanel;
 	public GameObject gemErrorPanel;
 	public GameObject ratePanel;
+	public GameObject saveMePanel;
 	public Text gemsAvailable;
 	public Text coinsAvailable;
 	public Sprite soundOff;
@@ -283,6 +284,22 @@ public class ButtonScript : MonoBehaviour {
 		}
 		// Sets timeScale to 1 even if the game was not paused when the error panel opened.
 		Time.timeScale = 1;
+	}
+
+	public void saveMeButton(){
+		// The price doubles with each save, as activateSaveBar shows it: 1, 2, 4...
+		int price = (int)Mathf.Pow (2, Variables.numberOfTimesSaved);
+		if (Variables.gems >= price) {
+			Variables.gems -= price;
+			PlayerPrefs.SetInt ("Gems", Variables.gems);
+			Variables.numberOfTimesSaved += 1;
+			Variables.Lost = false;
+			Variables.saved = true;
+			saveMePanel.SetActive (false);
+			playAudio ();
+		} else {
+			gemErrorPanel.SetActive (true);
+		}
 	}
 
 	public void rateButtonScript(){

@@ -8,6 +8,7 @@ public class CharacterController : MonoBehaviour {
 
 	public bool Grounded = true;
 	public float jumpForce;
+	public float runSpeed;
 	public GameObject avatar;
 	public GameObject magnetPowerUp;
 	public GameObject shieldParticle;
@@ -404,6 +405,10 @@ public class CharacterController : MonoBehaviour {
 
 	void OnTriggerEnter (Collider other) {
 
+		if (other.gameObject.tag == "Obstacle" && !Variables.Lost && !Variables.shieldOn) {
+			Variables.Lost = true;
+			Variables.activateSaveBar = true;
+		}
 
 		if (other.gameObject.tag == "Platform") {
 			Grounded = true;
@@ -582,10 +587,16 @@ public class CharacterController : MonoBehaviour {
                 avatar.GetComponent<Animator>().Play("Punch");
                 Variables.startAnimationInitiatesd = true;
                 hudPanel.SetActive(true);
+                Invoke("startRun", 1f);
             }
         }
       
     }
+
+	void startRun() {
+		Variables.start = true;
+		sceneManager.GetComponent<Runner_SceneManager>().speed = runSpeed;
+	}
 
 	void disableMagnet() {
         magnetPowerUp.active = false;
