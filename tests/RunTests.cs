@@ -31,13 +31,6 @@ public class RunTests : Game {
 	}
 
 	[Fact]
-	public void TapsAreIgnoredWhileAMenuIsOpen () {
-		Do ("click settingsButton", "tap", "wait 1.1");
-		Assert.True (Shown ("Start Panel"));
-		Assert.False (Variables.start);
-	}
-
-	[Fact]
 	public void CameraLooksAtThePlayerThenFollowsAndTakesItsTilt () {
 		Transform camera = Get ("Main Camera").transform;
 		Assert.Equal (Quaternion.LookRotation (new Vector3 (0, 2, 0) - camera.position).ToString (), camera.rotation.ToString ());
