@@ -210,9 +210,8 @@ public class CharacterController : MonoBehaviour {
 			
 		if (Variables.saved) {
 
-			// A save cancels every pending Invoke on this component, including the game-over
-			// reload, then grants a fixed 5-second shield.
-			CancelInvoke ();
+			// A save cancels the pending game-over reload, then grants a fixed 5-second shield.
+			CancelInvoke ("reload");
 			Variables.saved = false;
 
             Variables.shieldOn = true;
@@ -277,19 +276,22 @@ public class CharacterController : MonoBehaviour {
 		else {
 			
 			// After a loss, or before the start, any running power-up is ended at once, along with
-			// its bar slot.
+			// its bar slot and its pending end.
 			if (magnetPowerUp.activeSelf) {
 				magnetPowerUp.SetActive (false);
+				CancelInvoke ("disableMagnet");
 				disableMagnet ();
 			}
 
 			if (speedParticle.activeSelf) {
 				speedParticle.SetActive (false);
+				CancelInvoke ("speedDown");
 				speedDown ();
 			}
 
 			if (shieldParticle.activeSelf) {
 				shieldParticle.SetActive (false);
+				CancelInvoke ("endShield");
 				endShield ();
 			}
 
@@ -604,11 +606,12 @@ public class CharacterController : MonoBehaviour {
 		magnetSl.gameObject.SetActive (false);
 		numberOfActivePowerUps -= 1;
 
-		// When one bar ends, the later slots move down one so the stack has no gaps.
-		if (numberOfActivePowerUps == 1)
+		// When one bar ends, the slots after it move down one so the stack has no gaps.
+		if (numberOfActivePowerUps == 1 && firsSlider == magnetSl)
 			firsSlider = secondSlider;
-		else if (numberOfActivePowerUps == 2) {
-			firsSlider = secondSlider;
+		else if (numberOfActivePowerUps == 2 && thirdSlider != magnetSl) {
+			if (firsSlider == magnetSl)
+				firsSlider = secondSlider;
 			secondSlider = thirdSlider;
 		}
 
@@ -621,10 +624,11 @@ public class CharacterController : MonoBehaviour {
 		shieldSl.gameObject.SetActive (false);
 		numberOfActivePowerUps -= 1;
 
-		if (numberOfActivePowerUps == 1)
+		if (numberOfActivePowerUps == 1 && firsSlider == shieldSl)
 			firsSlider = secondSlider;
-		else if (numberOfActivePowerUps == 2) {
-			firsSlider = secondSlider;
+		else if (numberOfActivePowerUps == 2 && thirdSlider != shieldSl) {
+			if (firsSlider == shieldSl)
+				firsSlider = secondSlider;
 			secondSlider = thirdSlider;
 		}
 
@@ -644,10 +648,11 @@ public class CharacterController : MonoBehaviour {
         speedSl.gameObject.SetActive(false);
 		numberOfActivePowerUps -= 1;
 
-		if (numberOfActivePowerUps == 1)
+		if (numberOfActivePowerUps == 1 && firsSlider == speedSl)
 			firsSlider = secondSlider;
-		else if (numberOfActivePowerUps == 2) {
-			firsSlider = secondSlider;
+		else if (numberOfActivePowerUps == 2 && thirdSlider != speedSl) {
+			if (firsSlider == speedSl)
+				firsSlider = secondSlider;
 			secondSlider = thirdSlider;
 		}
 
@@ -662,7 +667,7 @@ public class CharacterController : MonoBehaviour {
 		saveMecurrentLoadingTime = saveMeLoadingTimer;
 		saveMeBarActive = true;
 		// Game over comes 4 seconds after the offer, one second after the 3-second bar empties.
-		// Saving in that window triggers CancelInvoke() in Update, which drops this pending call.
+		// Saving in that window triggers CancelInvoke("reload") in Update, which drops this pending call.
 		Invoke ("reload", 4);
 	}
 

@@ -9,21 +9,22 @@ public class CharacterMovement : MonoBehaviour {
 	private bool moveLeft;
 	private Vector3 movePosition;
 	/// <summary>
-	/// Distance moved per frame, not scaled by time; an 8-unit lane shift takes 16 frames.
+	/// Distance moved per frame, not scaled by time; an 8-unit lane shift takes 16 frames, and
+	/// lane keys pressed before it ends are ignored.
 	/// </summary>
 	private float speed = 0.5f;
 	void Start () {
 		currentPosition = "Centre";
 	}
 	void Update () {
-		if (Input.GetKeyDown ("d") && currentPosition != "Right") {
+		if (Input.GetKeyDown ("d") && currentPosition != "Right" && !moveRight && !moveLeft) {
 			moveRight = true;
 			movePosition= transform.position;
 			movePosition.x += 8.0f;
 			
 		}
 
-		if (Input.GetKeyDown ("a") && currentPosition != "Left") {
+		if (Input.GetKeyDown ("a") && currentPosition != "Left" && !moveRight && !moveLeft) {
 			moveLeft = true;
 			movePosition= transform.position;
 			movePosition.x -= 8.0f;

@@ -47,5 +47,7 @@ public class LaunchAndLaneTests : Game {
 		Assert.Equal (-8f, X ());
 		Do ("key d", "wait 1");
 		Assert.Equal (0f, X ());
+		Do ("key d", "key d", "key a", "wait 1");
+		Assert.Equal (8f, X ());
 	}
 }

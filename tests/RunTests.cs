@@ -111,7 +111,7 @@ public class RunTests : Game {
 		PlayerPrefs.SetInt ("Coins", 50);
 		Launch ();
 		StartRun ();
-		Do ("enter Magnet", "wait 2", "enter Obstacle");
+		Do ("enter Magnet", "enter Speed", "wait 7", "enter Obstacle");
 		Assert.True (Variables.Lost);
 		Assert.False (Shown ("Magnet Power-Up") || Shown ("Magnet Bar"));
 		Assert.True (Shown ("Save Me Panel"));
@@ -124,6 +124,7 @@ public class RunTests : Game {
 			Do ("wait 0.02");
 		Assert.False (Shown ("HUD"));
 		Assert.Equal (0, Time.timeScale);
+		Assert.Equal ("300 0", Run ().jumpForce + " " + Run ().numberOfActivePowerUps);
 		Do ("wait 0.02");
 		Assert.Equal ("0", Text ("Final Score"));
 		Do ("wait 1");
