@@ -21,7 +21,7 @@ public class CharacterController : MonoBehaviour {
 	public Slider shieldSl;
 	public Slider speedSl;
 	public Slider stationarySlider;
-    private Slider firsSlider;
+    private Slider firstSlider;
     private Slider secondSlider;
 	private Slider thirdSlider;
 	public int numberOfActivePowerUps;
@@ -30,7 +30,7 @@ public class CharacterController : MonoBehaviour {
 	float speedTimer;
 	public Transform loadingBar;
 	public Transform saveMePanel;
-	private float saveMecurrentLoadingTime;
+	private float saveMeCurrentLoadingTime;
 	private float saveMeLoadingTimer = 3.0f;
 	private bool saveMeBarActive;
 	public Transform gemsRequiredText;
@@ -48,7 +48,7 @@ public class CharacterController : MonoBehaviour {
 	public Text goCoinText;
 	public Text gemsText;
 	public Text totalCoinsText;
-	private int scorTextIncrement;
+	private int scoreTextIncrement;
 	private int coinTextIncrement;
 	private int gemsTextIncrement;
 	private int totalCoinsIncrement;
@@ -110,7 +110,7 @@ public class CharacterController : MonoBehaviour {
 		swapPlayer ();
 		Variables.Score = 0;
 		Variables.coinsTaken = 0;
-		scorTextIncrement = 0;
+		scoreTextIncrement = 0;
 		coinTextIncrement = 0;
         Variables.startAnimationEnded = false;
 		Variables.magnetUpgradePrice = magnetPrice;
@@ -225,7 +225,7 @@ public class CharacterController : MonoBehaviour {
 				numberOfActivePowerUps += 1;
 
 				if (numberOfActivePowerUps == 1) 
-					firsSlider = shieldSl;
+					firstSlider = shieldSl;
 				else if (numberOfActivePowerUps == 2)
 					secondSlider = shieldSl;
 				else if (numberOfActivePowerUps == 3)
@@ -308,9 +308,9 @@ public class CharacterController : MonoBehaviour {
              
 				// The fill ratio goes from 1 down to 0 over saveMeLoadingTimer seconds. For
 				// example, 1.5 seconds left of 3 gives 0.5.
-				loadingBar.GetComponent<Image> ().fillAmount = (saveMecurrentLoadingTime / saveMeLoadingTimer);
-				saveMecurrentLoadingTime -= Time.deltaTime;
-				if (saveMecurrentLoadingTime <= 0) {
+				loadingBar.GetComponent<Image> ().fillAmount = (saveMeCurrentLoadingTime / saveMeLoadingTimer);
+				saveMeCurrentLoadingTime -= Time.deltaTime;
+				if (saveMeCurrentLoadingTime <= 0) {
 					saveMePanel.gameObject.SetActive (false);
 					saveMeBarActive = false;
 				}
@@ -321,12 +321,12 @@ public class CharacterController : MonoBehaviour {
 
 			// Update still runs while Time.timeScale is 0, so this per-frame count-up keeps
 			// animating on the frozen game-over screen.
-			if (scorTextIncrement < Variables.Score) {
-				goScoreText.text = string.Empty + scorTextIncrement;
+			if (scoreTextIncrement < Variables.Score) {
+				goScoreText.text = string.Empty + scoreTextIncrement;
 				// The step is a tenth of the final score plus one, so the tally reaches the target
 				// in about ten frames. For example, a score of 250 gives a step of 26. The +1
 				// keeps the count moving when the score is below 10.
-				scorTextIncrement += (int)((Variables.Score / 10) + 1);
+				scoreTextIncrement += (int)((Variables.Score / 10) + 1);
 
 				GetComponent<AudioSource>().clip = tickSound;
 				GetComponent<AudioSource>().PlayOneShot(tickSound);
@@ -361,12 +361,12 @@ public class CharacterController : MonoBehaviour {
 		// Active bars stack upward by 15 units per slot, and the most recent one sits at
 		// stationarySlider's position.
 		if (numberOfActivePowerUps == 1)
-			firsSlider.GetComponent<RectTransform> ().position = sliderPosition.position;
+			firstSlider.GetComponent<RectTransform> ().position = sliderPosition.position;
 		else if (numberOfActivePowerUps == 2) {
-			firsSlider.GetComponent<RectTransform> ().position = new Vector3 (sliderPosition.position.x, sliderPosition.position.y + 15, sliderPosition.position.z);
+			firstSlider.GetComponent<RectTransform> ().position = new Vector3 (sliderPosition.position.x, sliderPosition.position.y + 15, sliderPosition.position.z);
 			secondSlider.GetComponent<RectTransform> ().position = sliderPosition.position;
 		} else if (numberOfActivePowerUps == 3) {
-			firsSlider.GetComponent<RectTransform> ().position = new Vector3 (sliderPosition.position.x, sliderPosition.position.y + 30, sliderPosition.position.z);
+			firstSlider.GetComponent<RectTransform> ().position = new Vector3 (sliderPosition.position.x, sliderPosition.position.y + 30, sliderPosition.position.z);
 			secondSlider.GetComponent<RectTransform> ().position = new Vector3 (sliderPosition.position.x, sliderPosition.position.y + 15, sliderPosition.position.z);
 			thirdSlider.GetComponent<RectTransform> ().position = sliderPosition.position;
 		}
@@ -437,7 +437,7 @@ public class CharacterController : MonoBehaviour {
 				numberOfActivePowerUps += 1;
 
 				if (numberOfActivePowerUps == 1)
-					firsSlider = magnetSl;
+					firstSlider = magnetSl;
 				else if (numberOfActivePowerUps == 2)
 					secondSlider = magnetSl;
 				else if (numberOfActivePowerUps == 3)
@@ -466,7 +466,7 @@ public class CharacterController : MonoBehaviour {
 				numberOfActivePowerUps += 1;
 
 				if (numberOfActivePowerUps == 1) 
-					firsSlider = shieldSl;
+					firstSlider = shieldSl;
 				else if (numberOfActivePowerUps == 2)
 					secondSlider = shieldSl;
 				else if (numberOfActivePowerUps == 3)
@@ -500,7 +500,7 @@ public class CharacterController : MonoBehaviour {
 				numberOfActivePowerUps += 1;
 
 				if (numberOfActivePowerUps == 1)
-					firsSlider = speedSl;
+					firstSlider = speedSl;
 				else if (numberOfActivePowerUps == 2)
 					secondSlider = speedSl;
 				else if (numberOfActivePowerUps == 3)
@@ -607,11 +607,11 @@ public class CharacterController : MonoBehaviour {
 		numberOfActivePowerUps -= 1;
 
 		// When one bar ends, the slots after it move down one so the stack has no gaps.
-		if (numberOfActivePowerUps == 1 && firsSlider == magnetSl)
-			firsSlider = secondSlider;
+		if (numberOfActivePowerUps == 1 && firstSlider == magnetSl)
+			firstSlider = secondSlider;
 		else if (numberOfActivePowerUps == 2 && thirdSlider != magnetSl) {
-			if (firsSlider == magnetSl)
-				firsSlider = secondSlider;
+			if (firstSlider == magnetSl)
+				firstSlider = secondSlider;
 			secondSlider = thirdSlider;
 		}
 
@@ -624,11 +624,11 @@ public class CharacterController : MonoBehaviour {
 		shieldSl.gameObject.SetActive (false);
 		numberOfActivePowerUps -= 1;
 
-		if (numberOfActivePowerUps == 1 && firsSlider == shieldSl)
-			firsSlider = secondSlider;
+		if (numberOfActivePowerUps == 1 && firstSlider == shieldSl)
+			firstSlider = secondSlider;
 		else if (numberOfActivePowerUps == 2 && thirdSlider != shieldSl) {
-			if (firsSlider == shieldSl)
-				firsSlider = secondSlider;
+			if (firstSlider == shieldSl)
+				firstSlider = secondSlider;
 			secondSlider = thirdSlider;
 		}
 
@@ -648,11 +648,11 @@ public class CharacterController : MonoBehaviour {
         speedSl.gameObject.SetActive(false);
 		numberOfActivePowerUps -= 1;
 
-		if (numberOfActivePowerUps == 1 && firsSlider == speedSl)
-			firsSlider = secondSlider;
+		if (numberOfActivePowerUps == 1 && firstSlider == speedSl)
+			firstSlider = secondSlider;
 		else if (numberOfActivePowerUps == 2 && thirdSlider != speedSl) {
-			if (firsSlider == speedSl)
-				firsSlider = secondSlider;
+			if (firstSlider == speedSl)
+				firstSlider = secondSlider;
 			secondSlider = thirdSlider;
 		}
 
@@ -664,7 +664,7 @@ public class CharacterController : MonoBehaviour {
 		gemsRequiredText.GetComponent<Text> ().text = string.Empty + Mathf.Pow (2, Variables.numberOfTimesSaved);
 		gemsAvailableText.GetComponent<Text> ().text = string.Empty + Variables.gems;
 		saveMePanel.gameObject.SetActive (true);
-		saveMecurrentLoadingTime = saveMeLoadingTimer;
+		saveMeCurrentLoadingTime = saveMeLoadingTimer;
 		saveMeBarActive = true;
 		// Game over comes 4 seconds after the offer, one second after the 3-second bar empties.
 		// Saving in that window triggers CancelInvoke("reload") in Update, which drops this pending call.
