@@ -156,7 +156,7 @@ public class CharacterController : MonoBehaviour {
 		Variables.speedUp = false;
 		Variables.gems = PlayerPrefs.GetInt ("Gems");
 		Variables.totalCoins = PlayerPrefs.GetInt ("Coins");
-		Variables.startAnimationInitiatesd = false;
+		Variables.startAnimationInitiated = false;
         Variables.start = false;
 		Variables.startCamera = true;
 		Variables.magnetUpgradePrice = PlayerPrefs.GetInt ("mgPrice");
@@ -583,11 +583,11 @@ public class CharacterController : MonoBehaviour {
             startPanel.SetActive(false);
 
             // Runs the intro animation once. The flag stops later taps from repeating it.
-            if (!Variables.start && !Variables.startAnimationInitiatesd && !Variables.Lost)
+            if (!Variables.start && !Variables.startAnimationInitiated && !Variables.Lost)
             {
                 avatar.transform.Rotate(0, 90, 0);
                 avatar.GetComponent<Animator>().Play("Punch");
-                Variables.startAnimationInitiatesd = true;
+                Variables.startAnimationInitiated = true;
                 hudPanel.SetActive(true);
                 Invoke("startRun", 1f);
             }

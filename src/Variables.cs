@@ -8,7 +8,7 @@ public class Variables {
 
 	public static bool start;
 	public static bool startCamera;
-	public static bool startAnimationInitiatesd;
+	public static bool startAnimationInitiated;
 	public static bool startAnimationEnded;
 	public static bool Lost;
 	public static bool activateSaveBar;
